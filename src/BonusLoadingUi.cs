@@ -44,9 +44,9 @@ public class BonusLoadingUi : MonoBehaviour
         while (true)
         {
             time -= Time.deltaTime;
-            // The lerp t is elapsed seconds, so the bar is full after 1 second yet the callback
-            // waits the full 2 seconds.
-            loadingBar.sizeDelta = new Vector2(Mathf.Lerp(0f, fullWidth, loadingTime - time), height);
+            // The lerp t is the elapsed share of loadingTime, so the bar is full when the callback
+            // runs.
+            loadingBar.sizeDelta = new Vector2(Mathf.Lerp(0f, fullWidth, (loadingTime - time) / loadingTime), height);
             if (time <= 0f)
                 break;
             

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEditor;
 using ProBuilder2.Common;
-using ProBuilder2.Interface;
 
 /**
  *	This example demonstrates how to get the position of a face in world space.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dreamteck.Splines;
 
 /// <summary>
 /// Shared base for interactive platforms; exit direction is returned as set, not normalised.

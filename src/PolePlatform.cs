@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dreamteck.Splines;
 using System.Collections.Generic;
 
 /// <summary>
@@ -64,9 +63,8 @@ public class PolePlatform : PlatformBase
 
     Vector3 GetStartPosition()
     {
-        // Applies the transform to its own local position, so the point differs from
-        // transform.position unless the pole sits at the parent origin.
-        return transform.TransformPoint(transform.localPosition);
+        // The pole's base is its own position, wherever its parent stands.
+        return transform.position;
     }
 
     Vector3 GetFinishPosition()

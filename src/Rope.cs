@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dreamteck.Splines;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dreamteck.Splines;
 using ProBuilder2.Common;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dreamteck.Splines;
 
 /// <summary>
 /// Swing whose motion is driven by a SwingRotate on a parent object.

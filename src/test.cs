@@ -1,10 +1,8 @@
 using UnityEngine;
-using Dreamteck.Splines;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.AI;
-using DG.Tweening;
 
 /// <summary>
 /// Draws the NavMesh route from the player to the finish, refreshed every half second.

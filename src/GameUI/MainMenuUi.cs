@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using GameUI;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random=System.Random;
 

@@ -1,0 +1,7 @@
+public enum PlayerState
+{
+    OnGround,
+    OnAir,
+    ClimbingUp,
+    ClimbingDown
+}
