@@ -9,7 +9,14 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string objectName;
+
+        /// <summary>A component's name is its object's.</summary>
+        public string name
+        {
+            get { return this is Component component ? component.gameObject.name : objectName; }
+            set { if (this is Component component) component.gameObject.name = value; else objectName = value; }
+        }
 
         public static implicit operator bool(Object o) { return o != null; }
     }
