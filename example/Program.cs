@@ -73,13 +73,13 @@ public static class Program
                           (scene.finish.triangle.gameObject.activeSelf ? $" at x {scene.finish.triangle.position.x:F0}" : ""));
     }
 
-    static void Click(UnityEngine.UI.Button button)
+    public static void Click(UnityEngine.UI.Button button)
     {
         button.onClick.Invoke();
         Run(0.1f);
     }
 
-    static void Run(float seconds)
+    public static void Run(float seconds)
     {
         for (float time = 0; time < seconds - 0.001f; time += 0.02f)
             EngineLoop.Step(0.02f);
