@@ -82,6 +82,13 @@ public class GameFlowTests
         PlayersOut("Zoom", "You");
         Assert.Equal(new[] { "?", "?", "?", "Ann", "Zoom" }, rows.Take(5).Select(r => r.playerNameText.text));
         Assert.Equal(new[] { "1.", "2.", "3.", "4.", "5." }, rows.Take(5).Select(r => r.rankText.text));
+
+        // The last one left wins the battle royale.
+        Program.Click(scene.finish.returnToMainMenuButton);
+        Program.Click(scene.mainMenu.playButton);
+        PlayersOut("Zoom", "Flip", "Dash", "Bolt", "You");
+        Assert.Equal("Ann", rows[0].playerNameText.text);
+        Assert.Equal(GameFinishState.LevelCompleted, SeasonManager.Instance.GameFinishState);
     }
 
     [Fact]

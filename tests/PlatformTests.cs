@@ -31,7 +31,7 @@ public class PlatformTests
         Place(new Vector3(19, 5, 0), Vector3.down);
         Place(new Vector3(18, 1, 0), Vector3.down);
         Assert.Equal(PlayerState.OnGround, copy.GetPlayerState());
-        Assert.Equal(Vector3.left.x, copy.GetRigid().GetComponent<Controller>().GetMoveDirection().x);
+        Assert.Equal(Vector3.left.x, copy.GetComponent<Controller>().GetMoveDirection().x);
     }
 
     [Fact]
@@ -56,6 +56,7 @@ public class PlatformTests
     {
         Program.Run(0.02f);
         var copy = scene.playerCopy;
+        copy.SetDirection(Vector3.right);
         Place(new Vector3(-80, 5, 0), Vector3.zero);
         Assert.Equal(-5, copy.GetRigid().velocity.x);
         copy.UpdatePlayerState();
@@ -63,6 +64,11 @@ public class PlatformTests
         copy.ResetColliders();
         copy.UpdatePlayerState();
         Assert.Equal(-10, copy.GetRigid().velocity.x);
+
+        // Against the move direction, the area force keeps the direction on landing from a wall.
+        Place(new Vector3(19, 5, 0), Vector3.down);
+        Place(new Vector3(18, 1, 0), Vector3.down);
+        Assert.Equal(1, copy.GetComponent<Controller>().GetMoveDirection().x);
     }
 
     [Fact]
