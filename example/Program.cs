@@ -67,10 +67,16 @@ public static class Program
         Run(1.5f);
         foreach (var row in scene.finish.leaderBoardPanel.leaderBoardItems.Where(r => r.gameObject.activeSelf))
             Console.WriteLine($"  {(row.crownImage.gameObject.activeSelf ? "crown" : row.rankText.text),-5} {row.playerNameText.text}");
-        var shown = new[] { scene.finish.tryAgainWithoutVideoButton, scene.finish.tryAgainVideoButton, scene.finish.nextMatchButton, scene.finish.seasonCompletedButton }
-            .Where(b => b.gameObject.activeSelf).Select(b => b.name).DefaultIfEmpty("none");
+        var shown = ShownButtons(scene.finish).DefaultIfEmpty("none");
         Console.WriteLine($"  {SeasonManager.Instance.GameFinishState}, stage {SeasonManager.CurrentStage}; button shown: {string.Join(", ", shown)}" +
                           (scene.finish.triangle.gameObject.activeSelf ? $" at x {scene.finish.triangle.position.x:F0}" : ""));
+    }
+
+    /// <summary>The names of the finish screen's follow-up buttons that are shown.</summary>
+    public static IEnumerable<string> ShownButtons(GameUI.FinishUi finish)
+    {
+        return new[] { finish.tryAgainWithoutVideoButton, finish.tryAgainVideoButton, finish.nextMatchButton, finish.seasonCompletedButton }
+            .Where(b => b.gameObject.activeSelf).Select(b => b.name);
     }
 
     public static void Click(UnityEngine.UI.Button button)

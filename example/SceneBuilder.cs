@@ -245,7 +245,13 @@ public static class SceneBuilder
     /// read it.</summary>
     public static List<Vector3> JumpPath(PlatformBase platform)
     {
-        return (List<Vector3>)platform.GetType().GetField("jumpPath", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(platform);
+        return (List<Vector3>)GetField(platform, "jumpPath");
+    }
+
+    /// <summary>Reads a private field, as the editor's inspector does.</summary>
+    public static object GetField(object target, string field)
+    {
+        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
     /// <summary>Sets a serialized private field, as the scene file does.</summary>

@@ -71,7 +71,7 @@ public class Controller : MonoBehaviour
 
     public void UpdateSpeedMultiplier(float multiplier)
     {
-        speedMultiplier = multiplier;
+        SetSpeedMultiplier(multiplier);
     }
 
     public void SetDoubleJumpState(bool canDoubleJump)

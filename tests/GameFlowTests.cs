@@ -17,9 +17,7 @@ public class GameFlowTests
 
     string ShownButton()
     {
-        var finish = scene.finish;
-        return new[] { finish.tryAgainWithoutVideoButton, finish.tryAgainVideoButton, finish.nextMatchButton, finish.seasonCompletedButton }
-            .SingleOrDefault(b => b.gameObject.activeSelf)?.name;
+        return Program.ShownButtons(scene.finish).SingleOrDefault();
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ProBuilder2.Common;
 using ToolScripts;
 using UnityEngine;
@@ -95,7 +94,7 @@ public class ToolTests
     public void HighlightedFaceIsTheOneNearestTheMovingObject()
     {
         Program.Run(2f);
-        var plane = (pb_Object)typeof(HighlightNearestFace).GetField("target", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene.highlight);
+        var plane = (pb_Object)SceneBuilder.GetField(scene.highlight, "target");
         var blue = plane.faces.Where(f => f.distinctIndices.All(i => plane.colors[i].Equals(Color.blue))).ToList();
         Assert.Single(blue);
         var local = plane.transform.InverseTransformPoint(scene.highlight.transform.position);
