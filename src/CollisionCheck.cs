@@ -113,14 +113,14 @@ public class CollisionCheck : MonoBehaviour {
 	}
 
 	void CheckCollisions(){
-        // A collider triggers at most once until ResetColliders clears the list; scanning stops at
-        // the first collider already seen or the first break force.
+        // A collider triggers at most once until ResetColliders clears the list; colliders already
+        // seen are skipped, and scanning stops at the first break force.
         Collider[] cols = PhysicsExtensions.OverlapCapsule(coll, -5, QueryTriggerInteraction.UseGlobal);
         foreach (var col in cols)
         {
             if (usedCollisions.IndexOf(col) != -1)
             {
-                break;
+                continue;
             }
 
             usedCollisions.Add(col);

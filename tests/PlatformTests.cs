@@ -65,6 +65,12 @@ public class PlatformTests
         copy.UpdatePlayerState();
         Assert.Equal(-10, copy.GetRigid().velocity.x);
 
+        // A collider already seen does not hide a new break force behind it.
+        copy.ResetColliders();
+        Place(new Vector3(0, 1, 0), Vector3.zero);
+        Place(new Vector3(-80, 1, 0), Vector3.zero);
+        Assert.Equal(-5, copy.GetRigid().velocity.x);
+
         // Against the move direction, the area force keeps the direction on landing from a wall.
         Place(new Vector3(19, 5, 0), Vector3.down);
         Place(new Vector3(18, 1, 0), Vector3.down);

@@ -28,8 +28,14 @@ public class ToolTests
         move.onAnimationFinished = () => events.Add("finished");
         var anim = Animate(cube, LoopType.Once, move);
         anim.OnAnimationStep(0.5f, index => events.Add("step " + index));
+        // Started by hand in the frame it is added, before its Start runs.
+        var manual = SceneBuilder.Child(null, "ManualCube");
+        var manualAnim = Animate(manual, LoopType.Once, new AnimationData { transform = manual.transform, animationType = AnimationType.Move, destValue = new Vector3(4, 0, 0) });
+        manualAnim.autoStart = false;
+        manualAnim.StartAnimation();
         Program.Run(0.4f);
         Assert.Equal(0, cube.transform.localPosition.x);
+        Assert.True(manual.transform.localPosition.x > 0);
         Program.Run(0.62f);
         Assert.Equal(new[] { "started", "step 0" }, events);
         Assert.Equal(2, cube.transform.localPosition.x, 1);
@@ -45,11 +51,14 @@ public class ToolTests
         Animate(wheel, LoopType.Loop, new AnimationData { transform = wheel.transform, animationType = AnimationType.Rotate, destValue = new Vector3(0, 0, 90), incremental = true });
         var ball = SceneBuilder.Child(null, "Ball");
         Animate(ball, LoopType.PingPong, new AnimationData { transform = ball.transform, animationType = AnimationType.Scale, startValue = Vector3.one, destValue = Vector3.one * 3, delayOnFinish = 0.5f });
+        var slider = SceneBuilder.Child(null, "Slider");
+        Animate(slider, LoopType.Loop, new AnimationData { transform = slider.transform, animationType = AnimationType.Move, destValue = new Vector3(400, 0, 0), incremental = true });
         Program.Run(1.02f);
         Assert.Equal(3, ball.transform.localScale.x, 3);
         Program.Run(0.5f);
-        // The second loop starts from the first one's end.
+        // The second loop starts from the first one's end; only angles wrap at 360.
         Assert.InRange(wheel.transform.localEulerAngles.z, 125, 140);
+        Assert.InRange(slider.transform.localPosition.x, 550, 650);
         Assert.Equal(3, ball.transform.localScale.x, 3);
         Program.Run(0.52f);
         Assert.InRange(ball.transform.localScale.x, 1.8f, 2.2f);

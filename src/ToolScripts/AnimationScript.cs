@@ -24,7 +24,6 @@ namespace ToolScripts
         
         void Start()
         {
-            _animationStarted = false;
             foreach (var anim in animations)
             {
                 // Init runs in Start, so fields set right after AddComponent in the same frame
