@@ -275,8 +275,8 @@ namespace ToolScripts
                     // Incremental restarts from the last destination; a rotation's is wrapped into 0
                     // to 360. For example, a destValue of 370 degrees gives a start of 10 and a
                     // destination of 10 plus the distance.
-                    startValue = animationType != AnimationType.Rotate ? destValue
-                        : new Vector3(destValue.x % 360, destValue.y % 360, destValue.z % 360);
+                    startValue = animationType == AnimationType.Rotate
+                        ? new Vector3(destValue.x % 360, destValue.y % 360, destValue.z % 360) : destValue;
                     destValue = startValue + _animDistance;
                 }
             }
