@@ -49,9 +49,9 @@ namespace GameUI
 			var leaderBoardIndex = GetActiveLeaderBoardsCount() - 1;
 			for (int i = 0; i < finishedPlayers.Count; i++)
 			{
-				var rank = leaderBoardIndex - i;
-				var listIndex = rank + 1;
-				leaderBoardItems[rank].SetItem(listIndex, finishedPlayers[i].GetPlayerName(), !finishedPlayers[i].isAIPlayer);
+				var rowIndex = leaderBoardIndex - i;
+				var rank = rowIndex + 1;
+				leaderBoardItems[rowIndex].SetItem(rank, finishedPlayers[i].GetPlayerName(), !finishedPlayers[i].isAIPlayer);
 			}
 
 			var remainingPlayerCount = GetActiveLeaderBoardsCount() - finishedPlayers.Count;
