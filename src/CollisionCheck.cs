@@ -84,7 +84,6 @@ public class CollisionCheck : MonoBehaviour {
 		}
 		if(control.GetState () != PlayerState.OnAir){
 				control.UpdateState(PlayerState.OnAir);
-				float timeFromJump = Time.time - control.GetLastJumpTime ();
 		}
 		if (control.GetState () == PlayerState.OnAir) {
 			// Looks 5 units further down so a slide platform below the airborne player keeps its

@@ -105,7 +105,7 @@ public class HighlightNearestFace : MonoBehaviour
 		}
 
 		// A face with no distinct indices would divide by zero and give NaN.
-		float d = (float)face.distinctIndices.Length;
+		float d = face.distinctIndices.Length;
 		center.x /= d;
 		center.y /= d;
 		center.z /= d;
