@@ -71,8 +71,7 @@ namespace GameUI
 
 		private void UpdateProcessButton()
 		{
-			var activeBtn = triangle;
-			activeBtn.gameObject.SetActive(true);
+			triangle.gameObject.SetActive(true);
 
 			// Resets the exit listener each time, because the season-completed case swaps it for
 			// CompleteSeason.
@@ -105,9 +104,9 @@ namespace GameUI
 			}
 
 			// Only x follows the bar; the triangle keeps its own y and z.
-			var pos = activeBtn.position;
+			var pos = triangle.position;
 			pos.x = progressBarScript.GetCurrentBarPosition().x;
-			activeBtn.position = pos;
+			triangle.position = pos;
 		}
 	}
 }
